@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Serilog;
 using Serilog.Events;
 
