@@ -118,10 +118,7 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
         {
             if (_currentScope?.Value == null)
             {
-                _currentScope = new AsyncLocal<Dictionary<string, object>>
-                {
-                    Value = state as Dictionary<string, object>
-                };
+                _currentScope.Value = state as Dictionary<string, object>;
             }
 
             return null;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Xunit;
 
@@ -44,6 +45,21 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog.Tests
             var line = Assert.Single(Host.JsonLines(_file));
             Assert.Equal("scope", (string)line["order"]);
             Assert.Null(line["later"]);
+        }
+
+        [Fact]
+        public void ScopeBegunInAnotherFlowLeavesThisFlowsScope()
+        {
+            using (_logger.BeginScope(new Dictionary<string, object> { ["order"] = "mine" }))
+            {
+                using (System.Threading.ExecutionContext.SuppressFlow())
+                {
+                    Task.Run(() => _logger.BeginScope(new Dictionary<string, object> { ["order"] = "other" })).Wait();
+                }
+                Write(new Dictionary<string, object>());
+            }
+
+            Assert.Equal("mine", (string)Assert.Single(Host.JsonLines(_file))["order"]);
         }
 
         [Fact]
