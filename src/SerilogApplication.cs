@@ -35,8 +35,8 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
             // are kept.
             global::Serilog.Log.Logger = new LoggerConfiguration().MinimumLevel.Debug()
                 .WriteTo.File(Path.Combine(diagnosticLogPath, diagnosticLogFile),
-                    LogEventLevel.Verbose, "{Message:lj}{NewLine}", null, 10485760, null,
-                    false, true, null, RollingInterval.Infinite, true, 2, null, null, null)
+                    restrictedToMinimumLevel: LogEventLevel.Verbose, outputTemplate: "{Message:lj}{NewLine}",
+                    fileSizeLimitBytes: 10485760, shared: true, rollOnFileSizeLimit: true, retainedFileCountLimit: 2)
                 .CreateLogger();
 
             // A formatter already registered by the host is kept, so the JSON one is only the
