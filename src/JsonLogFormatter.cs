@@ -40,7 +40,6 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
                         errorData.Properties["stack_correlation"] = stackCorrelation;
                         item.CompleteProperties.TryGetValue("correlation_id", out object correlationValue);
                         errorData.Properties["correlation_id"] = correlationValue;
-                        errorData.Properties["correlation_id"] = correlationValue;
                         errorData.AddIncludedFacet("error");
                         errorData.Properties["error_description"] = item.Properties["error_description"];
                         truncatedException = JsonConvert.SerializeObject(errorData.CompleteProperties);
@@ -110,11 +109,9 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
             }
             else
             {
-                var typedescriptor = TypeDescriptor.GetProperties(value);
-                foreach (PropertyDescriptor prop in typedescriptor)
+                foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(value))
                 {
-                    var propValue = prop.GetValue(value);
-                    dict[prop.Name] = propValue;
+                    dict[prop.Name] = prop.GetValue(value);
                 }
             }
 
