@@ -13,7 +13,7 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
 
         private readonly ILog _log;
         private readonly string _categoryName;
-        private AsyncLocal<Dictionary<string, object>> _currentScope = new AsyncLocal<Dictionary<string, object>>();
+        private readonly AsyncLocal<Dictionary<string, object>> _currentScope = new AsyncLocal<Dictionary<string, object>>();
 
         #endregion
 
@@ -46,7 +46,7 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
 
             // Every entry is written at Debug on the wrapped log, whatever the requested level;
             // the level only gates whether it is written at all.
-            var message = (object) state;
+            object message = state;
             if (state is IDictionary<string, object> logMessage)
             {
                 message = BuildLogItemFromState(exception, logMessage);
@@ -55,17 +55,17 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
             {
                 // A set, so duplicate elements of the sequence appear once in the event
                 // properties.
-                var m = new HashSet<object>();
-                foreach (var mes in messageList)
+                var messageHashSet = new HashSet<object>();
+                foreach (var element in messageList)
                 {
-                    m.Add(mes);
+                    messageHashSet.Add(element);
                 }
 
-                var l = new Dictionary<string, object>
+                var messageMap = new Dictionary<string, object>
                 {
-                    [Keys.EventProperties] = m
+                    [Keys.EventProperties] = messageHashSet
                 };
-                message = BuildLogItemFromState(exception, l);
+                message = BuildLogItemFromState(exception, messageMap);
             }
             else
             {
@@ -116,7 +116,7 @@ namespace Autodesk.Dorvanex.Diagnostics.Serilog
         /// </summary>
         public IDisposable BeginScope<TState>(TState state)
         {
-            if (_currentScope?.Value == null)
+            if (_currentScope.Value == null)
             {
                 _currentScope.Value = state as Dictionary<string, object>;
             }
